@@ -8,18 +8,13 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Windows.Forms;
 
-using LibController = QuickStream.Library.Controller;
-using QuickStream.Library.UnPacking;
-
 using WeifenLuo.WinFormsUI.Docking;
 
 using Bralavan.Qxr.Streamer;
 using Bralavan.Qxr.Streamer.EventArguments;
-using Bralavan.Qxr.Control;
 using Bralavan.Qxr;
 using Bralavan.Qxr.Library.RichText;
 using System.Text;
-using Bralavan.Qxr.Base;
 using Bralavan.Qxr.Controls;
 #endregion
 
@@ -166,6 +161,7 @@ namespace Bralavan.Qxr.Forms
         /// <param name="e">Some arguments.</param>
         private void rtXml_Resize(object sender, EventArgs e)
         {
+            // Attached to SizeChanged: under Mono the box lays out its text anew only after Resize.
             CalculateVisibleLines();
         }
 
@@ -403,6 +399,8 @@ namespace Bralavan.Qxr.Forms
         /// <param name="e">Event arguments.</param>
         private void Reader_ErrorOccured(object sender, ErrorOccuredEventArgs e)
         {
+            // Same thread hand-off as for the other reader callbacks.
+            Invoke(new OnErrorOccured(ErrorOccured), new object[] { e.Error.Message });
         }
 
         /// <summary>
@@ -423,27 +421,27 @@ namespace Bralavan.Qxr.Forms
 
                 // The thresholds are powers of 1024; 1073741824 is 1024 cubed. For example
                 // 1,572,864 bytes gives 1.5 and is shown as "1.5 Mb".
-                if (iFileSize > 1073741824)
+                if (iFileSize >= 1073741824)
                 {
                     fFilesize = (float)iFileSize / 1073741824F;
                     // The "#.##" format keeps at most two decimals and drops trailing zeros, so
                     // 2.50 shows as "2.5".
                     sFileSize = fFilesize.ToString("#.##") + " Gb";
                 }
-                else if (iFileSize > (1024 * 1024))
+                else if (iFileSize >= (1024 * 1024))
                 {
                     fFilesize = (float)iFileSize / (1024 * 1024);
                     sFileSize = fFilesize.ToString("#.##") + " Mb";
                 }
-                else if (iFileSize > 1024)
+                else if (iFileSize >= 1024)
                 {
                     fFilesize = (float)iFileSize / 1024;
                     sFileSize = fFilesize.ToString("#.##") + " Kb";
                 }
-                else if (iFileSize <= 1024)
+                else if (iFileSize < 1024)
                 {
-                    // A size of exactly 1024 falls through to here and shows as "1024 Bytes", not
-                    // "1 Kb".
+                    // Each threshold includes its own boundary, so exactly 1024 bytes shows as
+                    // "1 Kb" and only smaller sizes as bytes.
                     sFileSize = iFileSize.ToString() + " Bytes";
                 }
 
@@ -474,6 +472,15 @@ namespace Bralavan.Qxr.Forms
                 lblDocumentInfo.ToolTipText = strFileInformation.ToString();
                 lblDocumentInfo.Text = myDocument.Name + " : " + sFileSize;
             }
+        }
+
+        /// <summary>
+        /// Reports an error of the reader.
+        /// </summary>
+        /// <param name="Message">The error message.</param>
+        private void ErrorOccured(string Message)
+        {
+            lblStatus.Text = Message;
         }
 
         /// <summary>
@@ -523,6 +530,10 @@ namespace Bralavan.Qxr.Forms
                 rtXml.Rtf = m_Stream.ReadRtfPortion(documentScroll.Value);
 
                 CalculateVisibleLines();
+
+                // The jobs that need the whole document are only offered once it is read.
+                printToolStripMenuItem.Enabled = printPreviewToolStripMenuItem.Enabled = pageSettingsToolStripMenuItem.Enabled = true;
+                jumpToToolStripMenuItem.Enabled = refreshDocumentToolStripMenuItem.Enabled = true;
             }
             catch (Exception myEx)
             {
@@ -637,7 +648,7 @@ namespace Bralavan.Qxr.Forms
         {
             using (LineJump myLineNumber = new LineJump())
             {
-                myLineNumber.MaxLines = m_Stream.VisibleLines;
+                myLineNumber.MaxLines = documentScroll.Maximum;
                 if (myLineNumber.ShowDialog(this) == DialogResult.OK)
                 {
                     documentScroll.Value = myLineNumber.JumpToLine;
@@ -886,7 +897,7 @@ namespace Bralavan.Qxr.Forms
             this.rtXml.Text = "";
             this.rtXml.WordWrap = false;
             this.rtXml.KeyDown += new System.Windows.Forms.KeyEventHandler(this.rtXml_KeyDown);
-            this.rtXml.Resize += new System.EventHandler(this.rtXml_Resize);
+            this.rtXml.SizeChanged += new System.EventHandler(this.rtXml_Resize);
             // 
             // statDocument
             // 
@@ -1002,6 +1013,8 @@ namespace Bralavan.Qxr.Forms
         private delegate void OnFirstPresentation(string RtfText);
 
         private delegate void OnEndParsing();
+
+        private delegate void OnErrorOccured(string Message);
         #endregion
     }
 }

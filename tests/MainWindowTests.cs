@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -40,6 +41,11 @@ namespace Bralavan.Qxr.Tests
                     Assert.Contains(Ui.Get<ToolStripMenuItem>(myDocument, "closeToolStripMenuItem"), myDropDowns[0].Cast<ToolStripItem>());
                     Assert.Contains(Ui.Get<ToolStripMenuItem>(myDocument, "jumpToToolStripMenuItem"), myDropDowns[1].Cast<ToolStripItem>());
                     Assert.Contains(Ui.Get<ToolStripMenuItem>(myDocument, "wordWrapToolStripMenuItem"), myDropDowns[2].Cast<ToolStripItem>());
+
+                    // Ctrl+W typed in the document wraps that document.
+                    Message myKey = Message.Create(Ui.View(myDocument).Handle, 0x100, IntPtr.Zero, IntPtr.Zero);
+                    Ui.Call(myDocument, "ProcessCmdKey", myKey, Keys.Control | Keys.W);
+                    Assert.True(Ui.View(myDocument).WordWrap);
                 }
 
                 foreach (Form myDocument in myMain.MdiChildren)

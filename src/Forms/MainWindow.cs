@@ -14,7 +14,7 @@ namespace Bralavan.Qxr.Forms
     {
         #region Variables
         private string[]                   m_sStartFiles;
-        private List<ToolStripDropDown>    m_MergedDropDowns          = new List<ToolStripDropDown>();
+        private Dictionary<ToolStripDropDown, ToolStripDropDown> m_MergedDropDowns = new Dictionary<ToolStripDropDown, ToolStripDropDown>();
 
         private System.Windows.Forms.MenuStrip menuStrip;
         private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
@@ -61,18 +61,19 @@ namespace Bralavan.Qxr.Forms
         }
 
         /// <summary>
-        /// Another document became active: its menu items replace the placeholders.
+        /// A document became active: its menu items take the place of those in the menus. Mono
+        /// raises no MdiChildActivate when a document is clicked, but the document's Activated.
         /// </summary>
-        /// <param name="sender">Sender info.</param>
+        /// <param name="sender">The document.</param>
         /// <param name="e">Some arguments.</param>
-        private void MainWindow_MdiChildActivate(object sender, EventArgs e)
+        private void Document_Activated(object sender, EventArgs e)
         {
-            MergeMenus(ActiveMdiChild);
+            MergeMenus((Form)sender);
         }
 
         /// <summary>
-        /// A document closed: Mono raises no MdiChildActivate when the active one closes, so its
-        /// menu items are given back here.
+        /// A document closed: its menu items are given back, and those of the document that is
+        /// active now take their place.
         /// </summary>
         /// <param name="sender">The document.</param>
         /// <param name="e">Some arguments.</param>
@@ -128,6 +129,7 @@ namespace Bralavan.Qxr.Forms
             Document myDocument = new Document();
             myDocument.DocumentFilename = Filename;
             myDocument.MdiParent = this;
+            myDocument.Activated += new EventHandler(Document_Activated);
             myDocument.FormClosed += new FormClosedEventHandler(Document_FormClosed);
             myDocument.Show();
         }
@@ -135,28 +137,32 @@ namespace Bralavan.Qxr.Forms
         /// <summary>
         /// Puts a document's menu items into the menus, in place of those of the document before.
         /// </summary>
-        /// <param name="Document">The document, or null for none.</param>
-        private void MergeMenus(Form Document)
+        /// <param name="ActiveDocument">The document, or null for none.</param>
+        private void MergeMenus(Form ActiveDocument)
         {
             // The runtime's own merge is kept out (AllowMerge is false), because under Mono it
             // loses the replaced items after its first revert; the drop-downs are merged here.
-            foreach (ToolStripDropDown myDropDown in m_MergedDropDowns)
+            foreach (KeyValuePair<ToolStripDropDown, ToolStripDropDown> myMerge in m_MergedDropDowns)
             {
-                ToolStripManager.RevertMerge(myDropDown);
+                ToolStripManager.RevertMerge(myMerge.Key);
+                // Mono tries the shortcuts of all menu items of the program in turn, so the items
+                // given back to a document that is no longer active are disabled with its drop-down.
+                myMerge.Value.Enabled = false;
             }
             m_MergedDropDowns.Clear();
 
-            if (Document != null && Document.MainMenuStrip != null)
+            if (ActiveDocument != null)
             {
-                foreach (ToolStripMenuItem mySource in Document.MainMenuStrip.Items)
+                foreach (ToolStripMenuItem mySource in ActiveDocument.MainMenuStrip.Items)
                 {
                     foreach (ToolStripItem myTarget in menuStrip.Items)
                     {
                         ToolStripMenuItem myTargetMenu = myTarget as ToolStripMenuItem;
                         if (myTargetMenu != null && myTargetMenu.Text == mySource.Text)
                         {
+                            mySource.DropDown.Enabled = true;
                             ToolStripManager.Merge(mySource.DropDown, myTargetMenu.DropDown);
-                            m_MergedDropDowns.Add(myTargetMenu.DropDown);
+                            m_MergedDropDowns.Add(myTargetMenu.DropDown, mySource.DropDown);
                         }
                     }
                 }
@@ -313,7 +319,6 @@ namespace Bralavan.Qxr.Forms
             this.MainMenuStrip = this.menuStrip;
             this.Name = "MainWindow";
             this.Text = "XML reader";
-            this.MdiChildActivate += new System.EventHandler(this.MainWindow_MdiChildActivate);
             this.Shown += new System.EventHandler(this.MainWindow_Shown);
             this.menuStrip.ResumeLayout(false);
             this.menuStrip.PerformLayout();

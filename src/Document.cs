@@ -209,6 +209,9 @@ namespace Bralavan.Qxr.Forms
         private void rtXml_KeyDown(object sender, KeyEventArgs e)
         {
             KeyboardMovement(e.KeyCode);
+            // The new portion already starts at the new top line, so the box must not move its
+            // caret and view by these keys as well.
+            e.Handled = (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down || e.KeyCode == Keys.Prior || e.KeyCode == Keys.Next);
         }
 
         /// <summary>
@@ -966,6 +969,7 @@ namespace Bralavan.Qxr.Forms
             // 
             this.documentScroll.Dock = System.Windows.Forms.DockStyle.Right;
             this.documentScroll.Enabled = false;
+            this.documentScroll.LargeChange = 1;
             this.documentScroll.Location = new System.Drawing.Point(615, 0);
             this.documentScroll.Name = "documentScroll";
             this.documentScroll.Size = new System.Drawing.Size(17, 429);

@@ -32,7 +32,9 @@ namespace Bralavan.Qxr.Tests
                 QuickXmlReader myStream = ((Document)myDocument).XmlReadStream;
                 int iVisible = myStream.VisibleLines;
 
-                Ui.Call(myDocument, "rtXml_KeyDown", myView, new KeyEventArgs(Keys.Next));
+                KeyEventArgs myPageDown = new KeyEventArgs(Keys.Next);
+                Ui.Call(myDocument, "rtXml_KeyDown", myView, myPageDown);
+                Assert.True(myPageDown.Handled);
                 Ui.Call(myDocument, "rtXml_KeyDown", myView, new KeyEventArgs(Keys.Up));
                 Assert.Equal(Ui.Item(iVisible - 1), myView.Lines[0]);
                 Assert.Equal("Line " + (iVisible - 1) + " of 1000", Ui.LineInfo(myDocument));

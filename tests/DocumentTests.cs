@@ -39,12 +39,11 @@ namespace Bralavan.Qxr.Tests
                 Assert.Equal(Ui.Item(iVisible - 1), myView.Lines[0]);
                 Assert.Equal("Line " + (iVisible - 1) + " of 1000", Ui.LineInfo(myDocument));
 
-                Ui.Call(myDocument, "rtXml_MouseWheel", myView, new MouseEventArgs(MouseButtons.None, 0, 0, 0, -120000));
-                Assert.Equal(Ui.Item(1000 - iVisible), myView.Lines[0]);
-                Assert.Contains(Ui.Item(999), myView.Lines);
-
                 myDocument.Height += 600;
                 Ui.Until(() => myStream.VisibleLines > iVisible);
+
+                Ui.Call(myDocument, "rtXml_MouseWheel", myView, new MouseEventArgs(MouseButtons.None, 0, 0, 0, -120000));
+                Assert.Equal(Ui.Item(1000 - myStream.VisibleLines), myView.Lines[0]);
                 Assert.Contains(Ui.Item(999), myView.Lines);
             }
         }

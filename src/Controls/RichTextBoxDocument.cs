@@ -41,10 +41,6 @@ namespace Bralavan.Qxr.Controls
         /// </summary>
         public string Header
         {
-            get
-            {
-                return m_sHeader;
-            }
             set
             {
                 m_sHeader = value;
@@ -57,10 +53,6 @@ namespace Bralavan.Qxr.Controls
         /// </summary>
         public string Footer
         {
-            get
-            {
-                return m_sFooter;
-            }
             set
             {
                 m_sFooter = value;

@@ -31,6 +31,7 @@ namespace Bralavan.Qxr.Forms
         private System.DateTime            m_dLoadingStarted          = System.DateTime.MinValue;
 
         private PrinterSettings            m_PrinterSettings;
+        private Font                       m_MarkFont;
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.MenuStrip menuStrip1;
@@ -62,6 +63,8 @@ namespace Bralavan.Qxr.Forms
         public Document()
         {
             InitializeComponent();
+            // One bold font serves every marked phrase of this window; Dispose releases it.
+            m_MarkFont = new Font(rtXml.Font, FontStyle.Bold);
         }
         #endregion
 
@@ -518,9 +521,9 @@ namespace Bralavan.Qxr.Forms
                 // The last valid top line is the total minus one screenful, so the final page
                 // fills the window; for 1000 lines and 45 visible the maximum is 955.
                 int iDocumentEnd = m_Stream.LineCount - m_Stream.VisibleLines;
-                // When the file fits on one screen the range falls back to 100, and the next
-                // statement disables the scrollbar anyway.
-                documentScroll.Maximum = ((iDocumentEnd >= 1) ? iDocumentEnd : 100);
+                // When the file fits on one screen the range falls back to 0, so no key or jump
+                // moves the first line out of the view of the disabled scrollbar.
+                documentScroll.Maximum = ((iDocumentEnd >= 1) ? iDocumentEnd : 0);
 
                 documentScroll.Enabled = (m_Stream.LineCount > m_Stream.VisibleLines);
                 rtXml.Enabled = true;
@@ -716,7 +719,7 @@ namespace Bralavan.Qxr.Forms
                 {
                     rtXml.Select(iNextPosition, m_Stream.Search.SearchPhrase.Length);
                     rtXml.SelectionColor = Color.Red;
-                    rtXml.SelectionFont = new Font(rtXml.Font, FontStyle.Bold);
+                    rtXml.SelectionFont = m_MarkFont;
                     // The next search starts one character after the last hit, so overlapping hits
                     // are found too; the loop ends when Find returns -1.
                     iNextPosition = rtXml.Find(m_Stream.Search.SearchPhrase, iNextPosition + 1, RichTextBoxFinds.None);
@@ -736,6 +739,7 @@ namespace Bralavan.Qxr.Forms
 				{
 					components.Dispose();
 				}
+				m_MarkFont.Dispose();
 			}
 			base.Dispose( disposing );
 		}

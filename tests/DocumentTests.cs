@@ -25,8 +25,13 @@ namespace Bralavan.Qxr.Tests
         [Fact]
         public void KeysWheelAndATallerWindowMoveAndFillTheView()
         {
-            using (MainWindow myMain = Ui.Open(Ui.XmlFile(1000, Ui.Item)))
+            using (MainWindow myMain = Ui.Open(Ui.XmlFile(1000, Ui.Item), Ui.XmlFile(10, Ui.Item)))
             {
+                Form mySmall = Ui.Loaded(myMain.MdiChildren[1]);
+                Ui.Call(mySmall, "rtXml_KeyDown", Ui.View(mySmall), new KeyEventArgs(Keys.Down));
+                Ui.Call(mySmall, "rtXml_KeyDown", Ui.View(mySmall), new KeyEventArgs(Keys.Next));
+                Assert.Equal(Ui.Item(0), Ui.View(mySmall).Lines[0]);
+
                 Form myDocument = Ui.Loaded(myMain.MdiChildren[0]);
                 RichTextBox myView = Ui.View(myDocument);
                 QuickXmlReader myStream = ((Document)myDocument).XmlReadStream;

@@ -383,8 +383,7 @@ namespace Bralavan.Qxr.Forms
         {
             // Invoke moves the call to the UI thread and waits for it; rtXml may only be touched
             // from that thread.
-            OnFirstPresentation DeleOnFirst = new OnFirstPresentation(FirstPresentation);
-            Invoke(DeleOnFirst, new object[] { e.RtfFragment });
+            Invoke(new OnFirstPresentation(FirstPresentation), new object[] { e.RtfFragment });
         }
 
         /// <summary>

@@ -651,12 +651,12 @@ namespace Bralavan.Qxr.Forms
         /// </summary>
         private void GotoLineNumber()
         {
-            using (LineJump myLineNumber = new LineJump())
+            using (LineJump myLineJump = new LineJump())
             {
-                myLineNumber.MaxLines = documentScroll.Maximum;
-                if (myLineNumber.ShowDialog(this) == DialogResult.OK)
+                myLineJump.MaxLines = documentScroll.Maximum;
+                if (myLineJump.ShowDialog(this) == DialogResult.OK)
                 {
-                    documentScroll.Value = myLineNumber.JumpToLine;
+                    documentScroll.Value = myLineJump.JumpToLine;
                 }
             }
         }

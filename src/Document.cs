@@ -580,7 +580,7 @@ namespace Bralavan.Qxr.Forms
 
                 // At least 30 lines are always requested from the stream, even when fewer fit in
                 // the window.
-                int iVisibleLines = (iLastVisibleLine - iFirstVisibleLine) > 30 ?	((iLastVisibleLine - iFirstVisibleLine)) : 30;
+                int iVisibleLines = (iLastVisibleLine - iFirstVisibleLine) > 30 ? (iLastVisibleLine - iFirstVisibleLine) : 30;
 
                 if (m_Stream != null)
                 {

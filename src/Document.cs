@@ -536,7 +536,7 @@ namespace Bralavan.Qxr.Forms
 
                 CalculateVisibleLines();
 
-                // The jobs that need the whole document are only offered once it is read.
+                // The menu items that need the whole document are only enabled once it is read.
                 printToolStripMenuItem.Enabled = printPreviewToolStripMenuItem.Enabled = pageSettingsToolStripMenuItem.Enabled = true;
                 jumpToToolStripMenuItem.Enabled = refreshDocumentToolStripMenuItem.Enabled = true;
             }

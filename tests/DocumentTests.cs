@@ -10,7 +10,7 @@ namespace Bralavan.Qxr.Tests
     public class DocumentTests
     {
         [Fact]
-        public void DocumentJobsAreOfferedOnceItIsLoaded()
+        public void MenuItemsThatNeedTheWholeDocumentAreEnabledOnceItIsLoaded()
         {
             string[] sItems = { "printToolStripMenuItem", "printPreviewToolStripMenuItem", "pageSettingsToolStripMenuItem", "jumpToToolStripMenuItem", "refreshDocumentToolStripMenuItem" };
             using (MainWindow myMain = Ui.Open(Ui.XmlFile(100, Ui.Item)))
